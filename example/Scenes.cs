@@ -183,7 +183,7 @@ public static class Scenes {
 
 		Enemy crocodile = MakeEnemy("Crocodile", Constants.EnemyType.kEnemyTypeLarge, 100, 200, 0f, y, 25f);
 		crocodile.extra = Constants.ExtraType.kExtraCrocodile;
-		crocodile.tag = "Crocodile";
+		crocodile.gameObject.tag = "Crocodile";
 		controller.enemies = new[] {
 			MakeEnemy("SmallEnemy", Constants.EnemyType.kEnemyTypeSmall, 30, 50, 6f, y, 0f),
 			MakeEnemy("MediumEnemy", Constants.EnemyType.kEnemyTypeMedium, 60, 100, -40f, y, 0f),

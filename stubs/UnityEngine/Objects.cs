@@ -31,10 +31,7 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return GetComponent<Transform>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public T AddComponent<T> () where T : Component, new()
 		{
@@ -67,15 +64,12 @@ namespace UnityEngine {
 		public GameObject gameObject { get; internal set; }
 
 		public Transform transform { get { return gameObject.transform; } }
-		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public Collider collider { get { return gameObject.collider; } }
-		public Animation animation { get { return gameObject.animation; } }
-		public AudioSource audio { get { return gameObject.audio; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T>(); }
-		public bool CompareTag (string t) { return gameObject.CompareTag(t); }
-		public void SendMessage (string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Transform : Component, IEnumerable {

@@ -75,8 +75,8 @@ namespace UnityEngine {
 
 		private static void Send (Tuple<Collider, Collider> pair, string message)
 		{
-			pair.Item1.SendMessage(message, new Collision { gameObject = pair.Item2.gameObject });
-			pair.Item2.SendMessage(message, new Collision { gameObject = pair.Item1.gameObject });
+			pair.Item1.gameObject.SendMessage(message, new Collision { gameObject = pair.Item2.gameObject });
+			pair.Item2.gameObject.SendMessage(message, new Collision { gameObject = pair.Item1.gameObject });
 		}
 
 		public static Collider[] OverlapSphere (Vector3 position, float radius, int layerMask)
