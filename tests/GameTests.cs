@@ -203,7 +203,7 @@ public class GameTests {
 	{
 		Launch("Menu StartWildPlay", "wait 1");
 		KTPlayer player = Find<KTPlayer>("Player");
-		while (player.State != Constants.PlayerState.kPlayerDead && Time.time < 1000f) {
+		for (int frame = 0; frame < 3000 && player.State != Constants.PlayerState.kPlayerDead; frame++) {
 			Engine.Frame();
 		}
 
