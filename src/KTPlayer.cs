@@ -181,17 +181,16 @@ public class KTPlayer : MonoBehaviour {
 
 			Vector3 targetVelocity = forwardVec * movingVec.y;
 
-			// After half a second airborne the y velocity is replaced by the rigidbody's z
-			// velocity forced to be non-positive, so the player keeps falling instead of floating
-			// on forward motion.
+			// After half a second airborne the rigidbody's y velocity is kept, forced to be
+			// non-positive, so the player keeps falling instead of floating on forward motion.
 			if (inAirTime > 0.5f) {
-				float zVelocity = myRigidBody.velocity.z * 1f;	// Tweaked the in-air velocity factor
+				float yVelocity = myRigidBody.velocity.y * 1f;	// Tweaked the in-air velocity factor
 				
-				if (zVelocity > 0f) {
-					zVelocity *= -1f;
+				if (yVelocity > 0f) {
+					yVelocity *= -1f;
 				}
 				
-				targetVelocity = new Vector3(targetVelocity.x, zVelocity, targetVelocity.z);
+				targetVelocity = new Vector3(targetVelocity.x, yVelocity, targetVelocity.z);
 			}
 
 			myRigidBody.velocity = targetVelocity;
@@ -306,9 +305,8 @@ public class KTPlayer : MonoBehaviour {
 		// near the ground.
 		if (Physics.Raycast(ray, out hit, collider.bounds.extents.y * 2f)) {
 			Quaternion rot = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
-			// Keeps the old z value, but myTransform.rotation.z is a quaternion component, not an
-			// Euler angle in degrees.
-			rot.eulerAngles = new Vector3(rot.eulerAngles.x, rot.eulerAngles.y, myTransform.rotation.z);
+			// Keeps the old z angle.
+			rot.eulerAngles = new Vector3(rot.eulerAngles.x, rot.eulerAngles.y, myTransform.rotation.eulerAngles.z);
 			myTransform.rotation = Quaternion.Lerp(myTransform.rotation, rot, Time.deltaTime * 1f);
 		}
 	}

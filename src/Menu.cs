@@ -129,11 +129,9 @@ public class Menu : MonoBehaviour {
 
 	private void Move (Transform panel1, Transform panel2, Vector2 panel1TargetPos, Vector2 panel2TargetPos, bool isInstant = false)
 	{
-		// All panel moves are blocked while the popup is open.
-		if (!IsPopupShowing()) {
-			if (!isMoving) {
-				isMoving = true;
-			}
+		// All panel moves are blocked while the popup is open or a slide is in progress.
+		if (!IsPopupShowing() && !isMoving) {
+			isMoving = true;
 
 			if (isInstant) {
 				panel1.localPosition = panel1TargetPos;

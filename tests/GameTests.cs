@@ -145,6 +145,15 @@ public class GameTests {
 		Assert.Contains("kPlayerWalking at (0.00, 16.86, 3.60) heading 0 clip Walk", Run("Player Move 0,1 kPlayerWalking", "wait 1"));
 		Assert.Contains("kPlayerRunning at (0.00, 16.86, 100.00) heading 0 clip Run", Run("Player Move 0,30 kPlayerRunning", "wait 1"));
 		Assert.Contains("kPlayerIdle at (0.00, 16.86, 100.00) heading 0 clip Idle", Run("Player Move 0,-1 kPlayerIdle", "wait 1"));
+
+		// Over half a second airborne, walking along x keeps the fall's speed (the stand-in has no gravity: the test gives it).
+		Transform player = Find<Transform>("Player");
+		player.position = new Vector3(0f, 30f, 0f);
+		player.rotation = Quaternion.Euler(0f, 90f, 0f);
+		Run("Player Move 0,1 kPlayerWalking", "wait 0.6");
+		Find<Rigidbody>("Player").velocity = new Vector3(0f, -5f, 0f);
+		Run("wait 0.5");
+		Assert.Equal(27.5f, player.position.y, 2);
 	}
 
 	[Fact]
