@@ -55,16 +55,10 @@ public static class KTPlayerPrefs {
 	}
 
 	private static string GetKey (string key) {
-		string keyVal = string.Empty;
-		keyVal = string.Empty + key.GetHashCode() + key;
-
-		return keyVal;
+		return key.GetHashCode() + key;
 	}
 
 	private static string GetValue (int val) {
-		string keyVal = string.Empty;
-		keyVal = string.Empty + "" + val.GetHashCode() + "$" + val;
-
-		return keyVal;
+		return val.GetHashCode() + "$" + val;
 	}
 }

@@ -56,8 +56,7 @@ public class KTSlider : MonoBehaviour {
 	{
 		AssignSlider();
 		
-		float curSliderValue = ((float)curValue / (float)maxValue);
-		slider.value = curSliderValue;
+		slider.value = (float)curValue / maxValue;
 	}
 	
 	public void UpdateSliderValue (float val)

@@ -117,7 +117,7 @@ public class Menu : MonoBehaviour {
 	private void UpdateBars (Transform barsParent, int currentValue)
 	{
 		for (int i = 0; i < barsParent.childCount; i++) {
-			GameObject spriteGo = barsParent.FindChild("Bar_" + (i + 1)).gameObject as GameObject;
+			GameObject spriteGo = barsParent.FindChild("Bar_" + (i + 1)).gameObject;
 
 			if (currentValue >= (i + 1)) {
 				spriteGo.SetActive(true);
