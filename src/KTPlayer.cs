@@ -118,7 +118,7 @@ public class KTPlayer : MonoBehaviour {
 		
 		AudioSource source = GetAudioSource(startingClip, false, 0.5f);
 		source.Play();
-		Destroy(source, (source.clip.length));
+		Destroy(source, source.clip.length);
 	}
 
 	private AudioSource GetAudioSource (AudioClip clip, bool loop, float volume)
@@ -164,7 +164,7 @@ public class KTPlayer : MonoBehaviour {
 		// A new state is accepted only if it differs and the current state is not jumping,
 		// attacking or dead; forcing overrides everything except death, so nothing leaves the dead
 		// state.
-		if ((state != newState && (state != Constants.PlayerState.kPlayerJumpingUp && state != Constants.PlayerState.kPlayerJumpingDown && state != Constants.PlayerState.kPlayerAttacking && state != Constants.PlayerState.kPlayerDead)) || (((isForcing) && (state != Constants.PlayerState.kPlayerDead)))) {
+		if ((state != newState && (state != Constants.PlayerState.kPlayerJumpingUp && state != Constants.PlayerState.kPlayerJumpingDown && state != Constants.PlayerState.kPlayerAttacking && state != Constants.PlayerState.kPlayerDead)) || (isForcing && state != Constants.PlayerState.kPlayerDead)) {
 			state = newState;
 			return PlayAnimation(animNumber);
 		}
@@ -365,7 +365,7 @@ public class KTPlayer : MonoBehaviour {
 			attackSource.Play();
 			
 			// Introducing some threshold-motion when the player is attacking
-			myRigidBody.velocity = (myRigidBody.velocity / 2f);
+			myRigidBody.velocity = myRigidBody.velocity / 2f;
 			// Forced so the attacking state, which otherwise blocks changes, can return to idle.
 			StartCoroutine(GoToIdle(attackAnimDuration, true));
 			
@@ -397,7 +397,7 @@ public class KTPlayer : MonoBehaviour {
 	public bool CanTakeDamage ()
 	{
 		// The player is invulnerable to enemies when he's dead
-		return (state == Constants.PlayerState.kPlayerDead) ? false : true;
+		return state != Constants.PlayerState.kPlayerDead;
 	}
 	
 	public void TakeDamage ()
@@ -409,7 +409,7 @@ public class KTPlayer : MonoBehaviour {
 			
 			StopCoroutine("GoToIdleForced");
 			// The extra 0.05 seconds lets the damage clip finish before idle is forced.
-			StartCoroutine("GoToIdleForced", (takingDamageAnimDuration + 0.05f));
+			StartCoroutine("GoToIdleForced", takingDamageAnimDuration + 0.05f);
 		}
 	}
 

@@ -17,7 +17,7 @@ public class SoundManager : MonoBehaviour {
 	private void PlayTempSource (AudioClip clip) {
 		AudioSource source = GetAudioSource(clip);
 		source.Play();
-		Destroy(source, (source.clip.length));
+		Destroy(source, source.clip.length);
 	}
 
 	private AudioSource GetAudioSource (AudioClip clip) {
