@@ -208,8 +208,8 @@ public class KTPlayer : MonoBehaviour {
 	
 	private void GetAllAnimations ()
 	{
-		foreach (AnimationState state in model.animation) {
-			animations.Add(state.name);
+		foreach (AnimationState animState in model.animation) {
+			animations.Add(animState.name);
 		}
 	}
 	
